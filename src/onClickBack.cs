@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class onClickBack : MonoBehaviour {
+	GameObject back;
+	AudioSource audio;
+
+	// Use this for initialization
+	void Start ()
+	{
+		back = GameObject.Find ("Back");
+		audio = GameObject.Find ("Backsound").GetComponent<AudioSource>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	public void OnMouseDown() {
+		back.transform.localScale -= new Vector3(0.15f,0.15f,0f);
+		audio.Play();
+	}
+
+	public void OnMouseUp() {
+		back.transform.localScale += new Vector3(0.15f,0.15f,0f);
+		Application.LoadLevel("main");
+	}
+}
