@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class exitCoinsShop : MonoBehaviour {
+public class ClickOnExitShopMain : MonoBehaviour {
 	public GameObject shopButton;
 	public GameObject playButton;
 	public GameObject rankButton;
@@ -25,7 +25,10 @@ public class exitCoinsShop : MonoBehaviour {
 	
 	void OnMouseUp() {
 		exitButton.transform.localScale += new Vector3(0.15f, 0.15f, 0f);
-		
+		exit();
+	}
+
+	public void exit() {
 		shopButton.GetComponent<CircleCollider2D>().enabled = true;	
 		playButton.GetComponent<BoxCollider2D>().enabled = true;
 		rankButton.GetComponent<CircleCollider2D>().enabled = true;

@@ -323,7 +323,7 @@ public class GameController : MonoBehaviour {
 			soundWin.Play();
 			canPlay = false;
 			print("WON");
-			string key = "logo" + gameId;
+			string key = "logo_" + levelId + "_" + gameId;
 			PlayerPrefs.SetInt(key, 1);
 			updatePoints(6);
 			active = false;
@@ -459,7 +459,7 @@ public class GameController : MonoBehaviour {
 
 	public void skipLogo() {
 		int gameId = PlayerPrefs.GetInt ("gameId");
-		string key = "logo" + gameId;
+		string key = "logo_" + levelId + "_" + gameId;
 		PlayerPrefs.SetInt(key, 1);
 		soundPower.Play ();
 		updatePoints (-300);

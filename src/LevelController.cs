@@ -30,4 +30,9 @@ public class LevelController : MonoBehaviour {
 	void Update () {
 	
 	}
+
+	public void loadGame(int gameId) {
+		PlayerPrefs.SetInt ("gameId", gameId);
+		Application.LoadLevel ("game");
+	}
 }

@@ -30,7 +30,7 @@ public class coinsItemController : MonoBehaviour
         if (timeText.gameObject.activeSelf)
         {
             LastTime = DateTime.Now;
-            DateTime savedLastTime = DateTime.Parse(PlayerPrefs.GetString("LastTime"));
+            DateTime savedLastTime = DateTime.Parse(PlayerPrefs.GetString("LastTime", DateTime.MinValue.ToString()));
             TimeSpan difference = LastTime - savedLastTime;
             TimeSpan delayTime = calculateFreeCoinsDelayTime();
             TimeSpan differenceFromDelay = delayTime - difference;

@@ -26,6 +26,8 @@ public class manageCoinsLevelCollider : MonoBehaviour {
 			coinsShop.SetActive(true);
 		}
 		else {
+			popUpController.levelId = int.Parse(levelNumber.text) - 1;
+			popUpController.price = coinsToBuyLevel;
 			confirmPopUp.SetActive(true);
 		}	
 	}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ClickOnAnswerLetter : MonoBehaviour {
+
+	// Index of this slot in GameController.lettersAnswer
+	public int id;
+}
