@@ -101,7 +101,6 @@ namespace UnityEngine
 			foreach (var message in new[] { "OnMouseDown", "OnMouseUp" })
 				foreach (var behaviour in receivers)
 					Call(behaviour, message);
-			Frame();
 			return true;
 		}
 
