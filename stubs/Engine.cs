@@ -80,7 +80,7 @@ namespace UnityEngine
 
 		public static void Run(float seconds)
 		{
-			for (var i = 0; i < Math.Ceiling(seconds / deltaTime); i++)
+			for (var end = time + seconds; time < end - deltaTime / 2;)
 				Frame();
 		}
 

@@ -58,7 +58,6 @@ namespace UnityEngine.Purchasing
 	{
 		public string id;
 		public string storeSpecificId;
-		public ProductType type;
 	}
 
 	public class Product
@@ -87,7 +86,7 @@ namespace UnityEngine.Purchasing
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
 			storeIDs.byStore.TryGetValue(GooglePlay.Name, out var storeId);
-			products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId ?? id, type = type }, availableToPurchase = true });
+			products.all.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId ?? id }, availableToPurchase = true });
 			return this;
 		}
 	}

@@ -47,7 +47,9 @@ public class GameTests
 		Run("click Shop", "click Play");
 		Assert.True(Shown("CoinsShop"));
 		Assert.Equal("main", Engine.scene);
-		Run("click exit", "click Shop", "click CoinsItem#0");
+		Run("click exit");
+		Assert.False(Shown("CoinsShop"));
+		Run("click Shop", "click CoinsItem#0");
 		Assert.False(Shown("CoinsShop"));
 		Assert.Equal(0, Coins);
 		UnityEngine.Purchasing.UnityPurchasing.pays = true;
@@ -55,7 +57,7 @@ public class GameTests
 		Assert.Equal(400, Coins);
 		Assert.Equal(1, PlayerPrefs.GetInt("no_ads"));
 		Assert.Equal("400", Text("Coins"));
-		Run("click exit", "click Play");
+		Run("click Play");
 		Assert.Equal("Select Level", Engine.scene);
 	}
 
@@ -138,6 +140,8 @@ public class GameTests
 		Assert.Equal("1/12", Text("Count1"));
 		Run("send Level1 loadLevel");
 		Assert.True(Shown("Solved2"));
+		Run("send LevelController loadGame 1");
+		Assert.True(Shown("Win"));
 	}
 
 	[Fact]
