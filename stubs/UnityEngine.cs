@@ -18,9 +18,8 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			var copy = Copy(original as GameObject ?? ((Component)original).gameObject, map, null);
 			copy.name += "(Clone)";
-			foreach (var pair in map.ToList())
-				if (pair.Value is Component component && !(component is Transform))
-					Remap(component, map);
+			foreach (var component in map.Values.OfType<Component>().Where(c => !(c is Transform)).ToList())
+				Remap(component, map);
 			copy.transform.position = position;
 			return map[original];
 		}
