@@ -29,9 +29,7 @@ namespace UnityEngine
 		// A new run: no objects, no saved values, the services' answers as they are by default.
 		public static void Reset()
 		{
-			objects.Clear();
-			behaviours.Clear();
-			coroutines.Clear();
+			Clear();
 			PlayerPrefs.values.Clear();
 			AudioListener.volume = 1;
 			Purchasing.UnityPurchasing.pays = false;
@@ -49,11 +47,16 @@ namespace UnityEngine
 				Debug.LogError("Scene '" + name + "' couldn't be loaded");
 				return;
 			}
+			Clear();
+			scene = name;
+			build();
+		}
+
+		static void Clear()
+		{
 			objects.Clear();
 			behaviours.Clear();
 			coroutines.Clear();
-			scene = name;
-			build();
 		}
 
 		static bool Runs(MonoBehaviour behaviour) => behaviour.enabled && behaviour.gameObject.activeInHierarchy;

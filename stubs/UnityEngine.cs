@@ -18,7 +18,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			var copy = Copy(original as GameObject ?? ((Component)original).gameObject, map, null);
 			copy.name += "(Clone)";
-			foreach (var component in map.Values.OfType<Component>().Where(c => !(c is Transform)).ToList())
+			foreach (var component in map.Values.OfType<Component>().Where(c => !(c is Transform)))
 				Remap(component, map);
 			copy.transform.position = position;
 			return map[original];
@@ -65,7 +65,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+			return Engine.activeObjects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
 		}
 	}
 
@@ -130,7 +130,7 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+		public static GameObject Find(string name) => Engine.activeObjects.FirstOrDefault(o => o.name == name);
 	}
 
 	public class Component : Object
@@ -311,7 +311,7 @@ namespace UnityEngine
 		// A ray with no direction hits the enabled collider of an active object under the point, the topmost (last made) first.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
-			var hit = Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider2D>()
+			var hit = Engine.activeObjects.SelectMany(o => o.components).OfType<Collider2D>()
 				.LastOrDefault(c => c.enabled && c.Contains(new Vector2(origin.x - c.transform.position.x, origin.y - c.transform.position.y)));
 			return new RaycastHit2D { collider = hit };
 		}
