@@ -142,7 +142,7 @@ public class GameController : MonoBehaviour {
 				}
 			} else {
 				isUselessLetter.Add(true);
-				index = getRandomNumber(25);
+				index = getRandomNumber(26);
 				lettersIndex.Add(index);
 				letters[i].transform.GetChild(index).gameObject.SetActive(true);
 			}
@@ -271,7 +271,7 @@ public class GameController : MonoBehaviour {
 	public void removeAnswerLetter(int index) {
 		if (!wrong && !isStaticAnswerLetter[index]) {
 			if(!active) {
-				setWhiteAnswer();
+				StartCoroutine(setWhiteAnswer());
 			}
 			if (lettersAnswerIndex [index] != -1) {
 				for (int i=0; i<lettersAnswer[index].transform.childCount; i++) {
