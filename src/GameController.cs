@@ -73,8 +73,7 @@ public class GameController : MonoBehaviour {
 
 		string key = "logo_" + levelId + "_" + gameId;
 		int solved = PlayerPrefs.GetInt(key, 0);
-		if (solved == 0) {}
-		else {
+		if (solved != 0) {
 			active = false;
 			win.SetActive(true);
 		}
