@@ -64,7 +64,7 @@ public class onCoinsItemClick : MonoBehaviour {
 	}
 	
 	void watchVideo() {
-		base.gameObject.GetComponent<BoxCollider2D>().enabled = false;
+		gameObject.GetComponent<BoxCollider2D>().enabled = false;
 		System.DateTime now = System.DateTime.Now;
 		string date = now.ToString();
 		PlayerPrefs.SetString("LastTime", date);
